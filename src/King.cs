@@ -1,0 +1,8 @@
+/*
+ * Declares an empty class with no fields, methods or behaviour.
+ */
+using UnityEngine;
+
+public class King
+{
+}

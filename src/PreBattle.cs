@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PreBattle : MonoBehaviour {
+
+    public AudioClip music;
+    void Awake()
+    {
+        SoundManager.Play(music);
+
+    }
+}
