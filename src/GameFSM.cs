@@ -298,7 +298,7 @@ public class GameFSM : MonoBehaviour {
 		} else {
 			Transform parent = _warrior.transform.parent;													// temporarily reparent the warrior to cancel self influence
 			_warrior.transform.SetParent( hexGrid.GetCell( _warrior.transform.position ).transform );
-			hexGrid.GetCells( cells, _warrior.GetCell(), _warrior.movement, 2, _warrior.jump );		// find all teams' positions (avoid obstacles and other units)
+			hexGrid.GetCells( cells, _warrior.GetCell(), _warrior.movement, 2, new HexGrid.MovementCellValidator( _warrior.jump ) );		// find all teams' positions (avoid obstacles and other units)
 			_warrior.transform.SetParent( parent );
 		}
 		return cells;

@@ -233,8 +233,33 @@ public class HexGrid : MonoBehaviour
         Object.Destroy(oldPivot);
     }
 
+    /// <summary>
+    /// Writes the grid in the layout Load reads, at version 2, over the editor level's file under
+    /// the Resources folder, then reloads that level so the blackboard (and the mission, when it
+    /// plays the edited level) hold the new map.
+    /// </summary>
     public void Save()
     {
+        var blackboard = WarRobotsBlackboard.Instance;
+        var stream = new MemoryStream();
+        var writer = new BinaryWriter(stream);
+        writer.Write(2);
+        writer.Write(width);
+        writer.Write(height);
+        writer.Write(offsetX);
+        writer.Write(offsetZ);
+        foreach (var cell in cells) {
+            writer.Write(cell.Height);
+            writer.Write(cell.Tile);
+        }
+        writer.Close();
+
+        string file = Directory.GetFiles(Resources.root, blackboard.editorLevel.name + ".*", SearchOption.AllDirectories)[0];
+        File.WriteAllBytes(file, stream.ToArray());
+
+        var level = Resources.Load(Path.ChangeExtension(Path.GetRelativePath(Resources.root, file), null)) as TextAsset;
+        if (blackboard.mission.level == blackboard.editorLevel) blackboard.mission.level = level;
+        blackboard.editorLevel = level;
     }
 
     public void Load()

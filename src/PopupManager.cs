@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 using Debug = UnityEngine.Debug;//Esto es para evitar que el DeltaDNAAnalytics tenga el "ambiguous reference between 'UnityEngine.Debug' and 'DeltaDNA.Debug' "
 
 public class PopupManager : MonoBehaviour
@@ -36,6 +37,22 @@ public class PopupManager : MonoBehaviour
 	public void OnDestroy()
 	{
 		instance = null;
+	}
+
+	//--------------------------------------------------------
+	/// <summary>
+	/// Shows the popup in front of the others, over its own background separator.
+	/// </summary>
+	/// <param name="_popup">Popup.</param>
+	public void Show(Popup _popup)
+	{
+		GameObject separator = Instantiate(separatorPrefab);
+		separator.GetComponent<Canvas>().sortingOrder = currentLayerIdx++;
+		separator.GetComponentInChildren<PopupSeparator>().GetComponent<Image>().color = _popup.BGColor();
+		_popup.transform.SetParent(separator.transform, false);
+
+		SoundManager.Play(openFX);
+		_popup.AnimateIn();
 	}
 
 	//--------------------------------------------------------

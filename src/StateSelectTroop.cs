@@ -384,7 +384,7 @@ public class StateSelectTroop : FSM.State2Params<int, Warrior>
 		}
 
 		GameFSM.Instance.selection = GameFSM.Instance.GetMovableCells(_warrior);
-		HexCell.CellColor color = (_warrior.team == team) ? HexCell.CellColor.Movable : HexCell.CellColor.Danger;
+		HexCell.CellColor color = (_warrior.team == team) ? HexCell.CellColor.Movable : HexCell.CellColor.EnemyRange;
 
 		// Paint cells and put them into the selection
 		foreach(HexCell cell in GameFSM.Instance.selection)

@@ -1,0 +1,5 @@
+public enum AppEnvironment
+{
+	DEVELOPMENT,
+	PRODUCTION
+}

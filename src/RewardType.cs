@@ -1,0 +1,8 @@
+public enum RewardType
+{
+	CommanderExp,
+	SoftCoin,
+	HardCoin,
+	MechCoin,
+	MechFragment
+}
