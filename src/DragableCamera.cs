@@ -47,12 +47,16 @@ public class DragableCamera : MonoBehaviour {
 			dragging |= touches > 1 || ( pos - pressPos ).magnitude > dragThreshold;
 			if( dragging ) {
 				if( touches > 1 || touches == 0 && Input.GetMouseButton( 1 ) ) {
-					if( allowRotation ) {
+					Vector3 center;
+					if( allowRotation && Ground( CenterRay(), out center ) ) {
 						float angle = touches > 1 ? Mathf.DeltaAngle( lastAngle, TouchAngle() ) : ( pos.x - lastPos.x ) * rotationSpeed;
-						cam.transform.RotateAround( Ground( cam.ViewportPointToRay( new Vector3( 0.5f, 0.5f, 0f ) ) ), Vector3.up, angle );
+						cam.transform.RotateAround( center, Vector3.up, angle );
 					}
 				} else {
-					cam.transform.position += Ground( cam.ScreenPointToRay( lastPos ) ) - Ground( cam.ScreenPointToRay( pos ) );
+					Vector3 from, to;
+					if( Ground( cam.ScreenPointToRay( lastPos ), out from ) && Ground( cam.ScreenPointToRay( pos ), out to ) ) {
+						cam.transform.position += from - to;
+					}
 				}
 				KeepInLimits();
 			}
@@ -73,17 +77,22 @@ public class DragableCamera : MonoBehaviour {
 	}
 
 	private void KeepInLimits() {
-		if( cameraLimits != null ) {
-			Vector3 center = Ground( cam.ViewportPointToRay( new Vector3( 0.5f, 0.5f, 0f ) ) );
+		Vector3 center;
+		if( cameraLimits != null && Ground( CenterRay(), out center ) ) {
 			cam.transform.position += cameraLimits.Clamp( center ) - center;
 		}
 	}
 
-	// where a ray meets the grid's ground plane
-	private Vector3 Ground( Ray _ray ) {
+	private Ray CenterRay() {
+		return cam.ViewportPointToRay( new Vector3( 0.5f, 0.5f, 0f ) );
+	}
+
+	// where a ray meets the grid's ground plane; false for a ray that never reaches it
+	private bool Ground( Ray _ray, out Vector3 _point ) {
 		float dist;
-		new Plane( Vector3.up, transform.position ).Raycast( _ray, out dist );
-		return _ray.GetPoint( dist );
+		bool hit = new Plane( Vector3.up, transform.position ).Raycast( _ray, out dist );
+		_point = _ray.GetPoint( dist );
+		return hit;
 	}
 
 	private Vector3 PointerPosition() {

@@ -22,9 +22,6 @@ namespace UnityEngine
 		static int buildDepth;
 		static bool anyDestroyed;
 
-		/// <summary>Set by Application.Quit.</summary>
-		public static bool quitRequested;
-
 		// --- host API ---
 
 		public static void Step(float dt)
@@ -65,7 +62,6 @@ namespace UnityEngine
 			pendingDestroys.Clear();
 			buildDepth = 0;
 			anyDestroyed = false;
-			quitRequested = false;
 			Time.Reset();
 			Input.Reset();
 			Screen.Reset();
