@@ -1,6 +1,7 @@
 /*
  * Runs one state at a time. ChangeState exits the current state, makes the new one current, hands
- * it this FSM and enters it last, so a state may change to another from inside its own Enter.
+ * it this FSM and enters it last, so a state may change to another from inside its own Enter. When
+ * the FSM is destroyed, the current state is exited.
  */
 using System;
 using UnityEngine;
@@ -37,6 +38,13 @@ public class FSM : MonoBehaviour {
 	public void ChangeState<T1, T2>( State2Params<T1, T2> _state, T1 _param1, T2 _param2 ) {
 		SetState( _state );
 		_state.Enter( _param1, _param2 );
+	}
+
+	// leaving the scene ends the current state too (states check whether the game is going away)
+	private void OnDestroy() {
+		if( currentState != null ) {
+			currentState.Exit();
+		}
 	}
 
 	private void SetState( State _state ) {
