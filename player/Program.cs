@@ -297,12 +297,22 @@ public static class Host
 			return null;
 		}
 		int front = live.Max(Layer);
+		if (front < Covered()) {
+			error = "'" + name + "' is behind a popup";
+			return null;
+		}
 		live = live.Where(g => Layer(g) == front).ToList();
 		if (live.Count > 1) {
 			error = "'" + name + "' is ambiguous: " + string.Join(", ", live.Select(g => g.name));
 			return null;
 		}
 		return all.First(c => c.gameObject == live[0]);
+	}
+
+	// the layer of the front popup's full-screen background: what lies below it gets no pointer
+	static int Covered()
+	{
+		return All().Where(g => g.activeInHierarchy && g.GetComponent<PopupSeparator>() != null).Select(Layer).DefaultIfEmpty(int.MinValue).Max();
 	}
 
 	static int Layer(GameObject go)
@@ -330,7 +340,8 @@ public static class Host
 		HexGrid grid = Object.FindObjectOfType<HexGrid>();
 		if (grid != null && grid.cells != null) Map(sb, grid);
 		foreach (Popup p in Object.FindObjectsOfType<Popup>()) PopupView(sb, p);
-		var ids = All().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>())
+		int covered = Covered();
+		var ids = All().Where(g => g.activeInHierarchy && Layer(g) >= covered).SelectMany(g => g.GetComponents<Component>())
 			.Select(k => k is UIButtonClick u ? (u.id == "" ? u.name : u.id) + (u.GetComponent<Button>() != null && !u.GetComponent<Button>().interactable ? "(off)" : "")
 				: k is PopupButton p ? p.id : k is Button && k.GetComponent<UIButtonClick>() == null && k.GetComponent<PopupButton>() == null ? k.name
 				: k is PopupSeparator ? k.name : null)
