@@ -254,10 +254,11 @@ public class HexGrid : MonoBehaviour
         }
         writer.Close();
 
-        string file = Directory.GetFiles(Resources.root, blackboard.editorLevel.name + ".*", SearchOption.AllDirectories)[0];
+        string resources = Path.Combine(Application.dataPath, "Resources");
+        string file = Directory.GetFiles(resources, blackboard.editorLevel.name + ".*", SearchOption.AllDirectories)[0];
         File.WriteAllBytes(file, stream.ToArray());
 
-        var level = Resources.Load(Path.ChangeExtension(Path.GetRelativePath(Resources.root, file), null)) as TextAsset;
+        var level = Resources.Load(Path.ChangeExtension(Path.GetRelativePath(resources, file), null)) as TextAsset;
         if (blackboard.mission.level == blackboard.editorLevel) blackboard.mission.level = level;
         blackboard.editorLevel = level;
     }
