@@ -14,7 +14,7 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		string data = Environment.GetEnvironmentVariable("WARROBOTS_DATA");
+		string data = Environment.GetEnvironmentVariable("GAME_DATA");
 		if (!string.IsNullOrEmpty(data)) Application.persistentDataPath = data;
 		Host.Boot(args.Length > 0 ? args[0] : "Game");
 		Console.WriteLine(Host.View());
