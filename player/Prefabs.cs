@@ -66,11 +66,10 @@ public static class Prefabs
 		return go;
 	}
 
-	static GameObject Particles(string name, bool active = true)
+	static GameObject Particles(string name)
 	{
 		GameObject go = Prefab(name);
 		Add<ParticleSystem>(go);
-		go.SetActive(active);
 		return go;
 	}
 

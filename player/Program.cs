@@ -211,7 +211,7 @@ public static class Host
 	}
 
 	// the mouse pressed on the full-screen grid button at path[0], moved along path, released at its end
-	static string Gesture(GameObject button, bool right, params Vector3[] path)
+	static void Gesture(GameObject button, bool right, params Vector3[] path)
 	{
 		int b = right ? 1 : 0;
 		Input.SetMousePosition(path[0]);
@@ -234,7 +234,6 @@ public static class Host
 		Send(button, data, ExecuteEvents.pointerUpHandler);
 		Send(button, data, ExecuteEvents.pointerClickHandler);
 		Frame();
-		return null;
 	}
 
 	static string Tap(int x, int z, bool right, bool ctrl)
@@ -358,7 +357,7 @@ public static class Host
 		string turn = ui.playerTurnText.gameObject.activeInHierarchy ? ui.playerTurnText.text : ui.AITurnText.gameObject.activeInHierarchy ? ui.AITurnText.text : "-";
 		sb.AppendFormat("round {0}  enemies destroyed {1}  turn: {2}  speed x{3}", ui.roundText.text, ui.enemiesText.text, turn, Time.timeScale);
 		sb.Append("  player: ").Append(fsm.teams[0].input).Append(ui.playerTeam.AIButton.transform.Find("Pause").gameObject.activeSelf ? " (auto)" : "").AppendLine();
-		if (ui.turnText.transform.parent.gameObject.activeInHierarchy) sb.Append("banner: ").AppendLine(ui.turnText.text);
+		if (banner != null) sb.Append("banner: ").AppendLine(banner);	// Watch, run first by View, read it
 		StateSelectTroop st = fsm.stateSelectTroop;
 		if (st.selectedWarrior != null) sb.AppendFormat("selected: {0} {1}, power-up {2}\n", Label(st.selectedWarrior), st.selectedWarrior.model, st.selectedPowerUp == null ? "-" : st.selectedPowerUp.GetType().Name);
 		var previews = Object.FindObjectsOfType<DamagePreview>().Select(d => (cell: fsm.hexGrid.GetCell(d.transform.position), text: (d.text.color == d.healColor ? "+" : "-") + d.text.text)).Distinct().ToList();
@@ -402,8 +401,9 @@ public static class Host
 	{
 		// the ground point at the screen centre, as the cell coordinates it falls on
 		Camera cam = Camera.main;
-		if (cam != null && new Plane(Vector3.up, grid.transform.position).Raycast(cam.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0f)), out float d)) {
-			HexCoordinates c = HexCoordinates.FromLocalPosition(grid.transform.InverseTransformPoint(cam.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0f)).GetPoint(d)));
+		Ray ray = cam != null ? cam.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0f)) : default;
+		if (cam != null && new Plane(Vector3.up, grid.transform.position).Raycast(ray, out float d)) {
+			HexCoordinates c = HexCoordinates.FromLocalPosition(grid.transform.InverseTransformPoint(ray.GetPoint(d)));
 			Vector3 f = cam.transform.forward;
 			sb.AppendFormat("camera: centred on {0},{1}, {2:0} high, heading {3:0} deg\n", c.X, c.Z, cam.transform.position.y, (Mathf.Atan2(f.x, f.z) * Mathf.Rad2Deg + 360f) % 360f);
 		}

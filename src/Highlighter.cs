@@ -5,7 +5,6 @@ public class Highlighter : MonoBehaviour {
 
 	public float scale = 1.25f;
 
-	public bool highlighted { get; private set; }
 	Vector3 baseScale;
 
 	void Awake() {
@@ -13,7 +12,6 @@ public class Highlighter : MonoBehaviour {
 	}
 
 	public void Highlight( bool _on ) {
-		highlighted = _on;
 		transform.localScale = _on ? baseScale * scale : baseScale;
 	}
 }

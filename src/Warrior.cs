@@ -85,22 +85,23 @@ public class Warrior : MonoBehaviour {
 		_life = Mathf.Clamp( _life - ( _damage - absorbed ), 0, maxLife );
 	}
 
+	void ShowBars( int _life, int _shield ) {
+		lifeBar.Set( _life );
+		if( shieldBar.gameObject.activeSelf ) {
+			shieldBar.Set( _shield );
+		}
+	}
+
 	public void SetHitPreview( int _damage ) {
 		int l = life, s = shield;
 		ApplyDamage( _damage, ref l, ref s );
-		lifeBar.Set( l );
-		if( shieldBar.gameObject.activeSelf ) {
-			shieldBar.Set( s );
-		}
+		ShowBars( l, s );
 	}
 
 	public void Hit( int _damage, Action _onDone ) {
 		int prevShield = shield;
 		ApplyDamage( _damage, ref life, ref shield );
-		lifeBar.Set( life );
-		if( shieldBar.gameObject.activeSelf ) {
-			shieldBar.Set( shield );
-		}
+		ShowBars( life, shield );
 		if( prevShield > 0 && shield == 0 ) {
 			shieldBar.gameObject.SetActive( false );
 			OnShieldFinished.SafeInvoke();
