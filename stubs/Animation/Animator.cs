@@ -52,10 +52,7 @@ namespace UnityEngine
 		void Set(string name, object value) => (parameters ??= new Dictionary<string, object>())[name] = value;
 		public void SetFloat(string name, float value) => Set(name, value);
 		public float GetFloat(string name) => Get(name) is float f ? f : 0f;
-		public void SetBool(string name, bool value) => Set(name, value);
 		public bool GetBool(string name) => Get(name) is bool b && b;
-		public void SetInteger(string name, int value) => Set(name, value);
-		public int GetInteger(string name) => Get(name) is int i ? i : 0;
 		public void SetTrigger(string name)
 		{
 			if (clips.Exists(c => c != null && c.name == name)) { Set(name, false); Play(name); }

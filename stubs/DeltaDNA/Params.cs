@@ -15,12 +15,6 @@ namespace DeltaDNA
 			return this;
 		}
 
-		public object GetParam(string key)
-		{
-			object value;
-			return parameters.TryGetValue(key, out value) ? value : null;
-		}
-
 		public Dictionary<string, object> AsDictionary() { return parameters; }
 	}
 

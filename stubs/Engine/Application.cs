@@ -37,10 +37,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool isPlaying { get { return true; } }
-
-		public static bool isEditor { get { return false; } }
-
 		/// <summary>Settable (tests use a temp folder); created when first asked for.</summary>
 		public static string persistentDataPath
 		{

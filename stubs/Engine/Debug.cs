@@ -10,19 +10,13 @@ namespace UnityEngine
 
 		public static void Log(object message, Object context) { Write(message, LogType.Log); }
 
-		public static void LogFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Log); }
-
 		public static void LogWarning(object message) { Write(message, LogType.Warning); }
 
 		public static void LogWarning(object message, Object context) { Write(message, LogType.Warning); }
 
-		public static void LogWarningFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Warning); }
-
 		public static void LogError(object message) { Write(message, LogType.Error); }
 
 		public static void LogError(object message, Object context) { Write(message, LogType.Error); }
-
-		public static void LogErrorFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Error); }
 
 		public static void LogException(Exception exception) { LogException(exception, null); }
 

@@ -51,16 +51,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal bool InPrefab
-		{
-			get
-			{
-				for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-					if (t.m_GameObject.isPrefab) return true;
-				return false;
-			}
-		}
-
 		/// <summary>Active in the scene: takes part in the lifecycle and in Find*.</summary>
 		internal bool IsLive
 		{

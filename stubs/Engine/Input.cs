@@ -6,16 +6,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public static class Input
@@ -41,8 +34,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }
-
 		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && lastKeys.Contains(key); }
 
 		public static float GetAxis(string axisName)
@@ -52,8 +43,6 @@ namespace UnityEngine
 		}
 
 		public static int touchCount { get { return s_Touches.Length; } }
-
-		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
 

@@ -19,18 +19,5 @@ namespace UnityEngine
 			for (int i = 0; i < names.Length; i++) if (names[i].Length > 0 && names[i] == layerName) return i;
 			return -1;
 		}
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames)
-			{
-				int layer = NameToLayer(n);
-				if (layer >= 0) mask |= 1 << layer;
-			}
-			return mask;
-		}
 	}
 }

@@ -24,8 +24,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int GetInstanceID() { return m_InstanceID; }
-
 		public override string ToString() { return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")"; }
 
 		internal static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
@@ -151,7 +149,5 @@ namespace UnityEngine
 			Engine.Refresh(go);
 			return go;
 		}
-
-		public static bool IsPrefab(GameObject go) { return go.InPrefab; }
 	}
 }

@@ -25,10 +25,6 @@ namespace UnityEngine.SceneManagement
 		public string name { get { return m_Name; } }
 
 		public int handle { get { return m_Handle; } }
-
-		public bool isLoaded { get { return m_Handle != 0; } }
-
-		public bool IsValid() { return m_Handle != 0; }
 	}
 
 	public static class SceneManager

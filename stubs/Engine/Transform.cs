@@ -26,12 +26,6 @@ namespace UnityEngine
 
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
-		public Vector3 localEulerAngles
-		{
-			get { return m_LocalRotation.eulerAngles; }
-			set { m_LocalRotation = Quaternion.Euler(value); }
-		}
-
 		// --- world ---
 
 		public Vector3 position
@@ -87,8 +81,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		static Vector3 DivideScale(Vector3 v, Vector3 s)
 		{
@@ -157,8 +149,6 @@ namespace UnityEngine
 
 		public int childCount { get { return children.Count; } }
 
-		public Transform GetChild(int index) { return children[index]; }
-
 		public void SetParent(Transform parent) { SetParent(parent, true); }
 
 		public void SetParent(Transform parent, bool worldPositionStays)
@@ -187,12 +177,6 @@ namespace UnityEngine
 			if (wasLive != m_GameObject.IsLive) Engine.Refresh(m_GameObject);
 		}
 
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; (object)t != null; t = t.m_Parent) if (ReferenceEquals(t, parent)) return true;
-			return false;
-		}
-
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -205,19 +189,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-
-		public int GetSiblingIndex() { return (object)m_Parent == null ? 0 : m_Parent.children.IndexOf(this); }
-
-		public void SetSiblingIndex(int index)
-		{
-			if ((object)m_Parent == null) return;
-			m_Parent.children.Remove(this);
-			m_Parent.children.Insert(System.Math.Max(0, System.Math.Min(index, m_Parent.children.Count)), this);
-		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		public IEnumerator GetEnumerator()
 		{

@@ -20,7 +20,6 @@ namespace UnityEngine
 			Vector3 min = m_Center - m_Size * 0.5f, max = m_Center + m_Size * 0.5f;
 			float tEnter = float.NegativeInfinity, tExit = float.PositiveInfinity;
 			int axis = -1;
-			float sign = 0f;
 			for (int i = 0; i < 3; i++)
 			{
 				if (Math.Abs(d[i]) < 1e-12f)
@@ -29,17 +28,13 @@ namespace UnityEngine
 					continue;
 				}
 				float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
-				float s = -1f;
-				if (t1 > t2) { (t1, t2) = (t2, t1); s = 1f; }
-				if (t1 > tEnter) { tEnter = t1; axis = i; sign = s; }
+				if (t1 > t2) (t1, t2) = (t2, t1);
+				if (t1 > tEnter) { tEnter = t1; axis = i; }
 				tExit = Math.Min(tExit, t2);
 			}
 			if (axis < 0 || tEnter > tExit || tEnter < 0f || tEnter > maxDistance) return false;
-			Vector3 n = Vector3.zero;
-			n[axis] = sign;
 			hit.distance = tEnter;
 			hit.point = ray.GetPoint(tEnter);
-			hit.normal = (transform.rotation * n).normalized;
 			return true;
 		}
 	}

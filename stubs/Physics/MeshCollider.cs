@@ -45,13 +45,8 @@ namespace UnityEngine
 				if (t >= 0f && t <= best) { best = t; bestTri = i; }
 			}
 			if (bestTri < 0) return false;
-			Vector3 wa = transform.TransformPoint(v[tris[bestTri]]);
-			Vector3 wb = transform.TransformPoint(v[tris[bestTri + 1]]);
-			Vector3 wc = transform.TransformPoint(v[tris[bestTri + 2]]);
 			hit.distance = best;
 			hit.point = ray.GetPoint(best);
-			hit.normal = Vector3.Cross(wb - wa, wc - wa).normalized;
-			hit.triangleIndex = bestTri / 3;
 			return true;
 		}
 	}

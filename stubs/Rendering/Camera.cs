@@ -8,9 +8,8 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		[SerializeField] float m_FieldOfView = 60f, m_NearClipPlane = 0.3f, m_FarClipPlane = 1000f, m_Depth;
+		[SerializeField] float m_FieldOfView = 60f, m_NearClipPlane = 0.3f;
 		[SerializeField] int m_CullingMask = -1;
-		[NonSerialized] float m_Aspect = -1f;
 
 		// The first enabled camera of the scene tagged "MainCamera"
 		public static Camera main
@@ -23,13 +22,10 @@ namespace UnityEngine
 			}
 		}
 
-		public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
 		public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
-		public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
-		public float depth { get => m_Depth; set => m_Depth = value; }
 		public int cullingMask { get => m_CullingMask; set => m_CullingMask = value; }
-		// Width over height of the screen unless set
-		public float aspect { get => m_Aspect > 0f ? m_Aspect : (float)pixelWidth / pixelHeight; set => m_Aspect = value; }
+		// Width over height of the screen
+		float aspect => (float)pixelWidth / pixelHeight;
 		public int pixelWidth => Screen.width;
 		public int pixelHeight => Screen.height;
 

@@ -13,8 +13,6 @@ namespace UnityEngine
 		public Color startColor { get => m_StartColor; set => m_StartColor = value; }
 		public Color endColor { get => m_EndColor; set => m_EndColor = value; }
 
-		public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-		public Vector3 GetPosition(int index) => m_Positions[index];
 		// Sets the first positionCount points, as in the engine
 		public void SetPositions(Vector3[] positions) => Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length));
 	}

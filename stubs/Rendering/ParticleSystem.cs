@@ -16,7 +16,6 @@ namespace UnityEngine
 			internal MainModule(ParticleSystem ps) { this.ps = ps; }
 			public float duration { get => ps.m_Duration; set => ps.m_Duration = value; }
 			public bool loop { get => ps.m_Loop; set => ps.m_Loop = value; }
-			public bool playOnAwake { get => ps.m_PlayOnAwake; set => ps.m_PlayOnAwake = value; }
 		}
 		public MainModule main => new MainModule(this);
 

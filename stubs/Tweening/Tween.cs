@@ -23,7 +23,6 @@ namespace DG.Tweening
 	public abstract class Tween
 	{
 		public object target;
-		public TweenCallback onUpdate;
 		public TweenCallback onComplete;
 		internal TweenCallback onStart;
 
@@ -61,7 +60,6 @@ namespace DG.Tweening
 			}
 			elapsed = Math.Min(elapsed + dt, duration);
 			if (active) Render(elapsed);
-			if (active && onUpdate != null) onUpdate();
 			if (active && elapsed >= duration)
 			{
 				active = false;

@@ -10,8 +10,6 @@ namespace DG.Tweening
 
 		public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
 
-		public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
-
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 
 		public static T From<T>(this T t) where T : Tweener { t.SetFrom(); return t; }
@@ -19,8 +17,6 @@ namespace DG.Tweening
 		public static Sequence Append(this Sequence s, Tween t) { s.Add(t, null, t.delay + t.duration); return s; }
 
 		public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { s.Add(null, callback, 0f); return s; }
-
-		public static Sequence AppendInterval(this Sequence s, float interval) { s.Add(null, null, interval); return s; }
 	}
 
 	public static class TweenExtensions
@@ -36,7 +32,5 @@ namespace DG.Tweening
 
 		// Tweens play by themselves from their creation; there is no pause to resume from.
 		public static T Play<T>(this T t) where T : Tween { return t; }
-
-		public static bool IsActive(this Tween t) { return t != null && t.active; }
 	}
 }

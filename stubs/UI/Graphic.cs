@@ -11,22 +11,16 @@ namespace UnityEngine.UI
 		[SerializeField] Color m_Color = Color.white;
 		[SerializeField] protected Material m_Material;
 
-		public static Material defaultGraphicMaterial
-		{
-			get
-			{
-				if (s_DefaultMaterial == null) s_DefaultMaterial = new Material(Shader.Find("UI/Default"));
-				return s_DefaultMaterial;
-			}
-		}
-
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-
-		public virtual Material defaultMaterial { get { return defaultGraphicMaterial; } }
 
 		public virtual Material material
 		{
-			get { return m_Material != null ? m_Material : defaultMaterial; }
+			get
+			{
+				if (m_Material != null) return m_Material;
+				if (s_DefaultMaterial == null) s_DefaultMaterial = new Material(Shader.Find("UI/Default"));
+				return s_DefaultMaterial;
+			}
 			set { m_Material = value; }
 		}
 	}

@@ -15,17 +15,15 @@ namespace UnityEngine.Events
 	{
 		public Object m_Target;
 		public string m_MethodName;
-		public bool m_Dynamic; // passes the event's argument on
 
-		public void Invoke(object[] args)
+		public void Invoke()
 		{
 			if (m_Target == null) return;
-			int n = m_Dynamic ? args.Length : 0;
 			foreach (MethodInfo m in m_Target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
-				if (m.Name == m_MethodName && m.GetParameters().Length == n)
+				if (m.Name == m_MethodName && m.GetParameters().Length == 0)
 				{
-					m.Invoke(m_Target, BindingFlags.DoNotWrapExceptions, null, m_Dynamic ? args : null, null);
+					m.Invoke(m_Target, BindingFlags.DoNotWrapExceptions, null, null, null);
 					return;
 				}
 			}
@@ -43,29 +41,19 @@ namespace UnityEngine.Events
 
 		protected void AddCall(Delegate call) { Calls.Add(call); }
 
-		protected void RemoveCall(Delegate call) { Calls.RemoveAll(c => c.Equals(call)); }
-
-		public void RemoveAllListeners() { Calls.Clear(); }
-
-		public int GetPersistentEventCount() { return m_PersistentCalls == null ? 0 : m_PersistentCalls.Count; }
-
-		public Object GetPersistentTarget(int index) { return m_PersistentCalls[index].m_Target; }
-
-		public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].m_MethodName; }
-
-		internal void AddPersistentCall(Delegate call, bool dynamic)
+		internal void AddPersistentCall(Delegate call)
 		{
 			Object target = call.Target as Object;
 			if (target == null) throw new ArgumentException("Could not register callback " + call.Method.Name + ": its target is not a UnityEngine.Object");
 			if (m_PersistentCalls == null) m_PersistentCalls = new List<PersistentCall>();
-			m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = call.Method.Name, m_Dynamic = dynamic });
+			m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = call.Method.Name });
 		}
 
 		// Persistent calls first, then a snapshot of the runtime listeners.
-		protected Delegate[] InvokePersistent(params object[] args)
+		protected Delegate[] InvokePersistent()
 		{
 			if (m_PersistentCalls != null)
-				foreach (PersistentCall call in m_PersistentCalls.ToArray()) call.Invoke(args);
+				foreach (PersistentCall call in m_PersistentCalls.ToArray()) call.Invoke();
 			return Calls.ToArray();
 		}
 	}
@@ -74,8 +62,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { AddCall(call); }
-
-		public void RemoveListener(UnityAction call) { RemoveCall(call); }
 
 		public void Invoke()
 		{
@@ -88,11 +74,9 @@ namespace UnityEngine.Events
 	{
 		public void AddListener(UnityAction<T0> call) { AddCall(call); }
 
-		public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
-
 		public void Invoke(T0 arg0)
 		{
-			foreach (Delegate call in InvokePersistent(arg0)) ((UnityAction<T0>)call)(arg0);
+			foreach (Delegate call in InvokePersistent()) ((UnityAction<T0>)call)(arg0);
 		}
 	}
 }
@@ -105,10 +89,6 @@ namespace UnityEditor.Events
 
 	public static class UnityEventTools
 	{
-		public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) { unityEvent.AddPersistentCall(call, false); }
-
-		public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) { unityEvent.AddPersistentCall(call, true); }
-
-		public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call) { unityEvent.AddPersistentCall(call, false); }
+		public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call) { unityEvent.AddPersistentCall(call); }
 	}
 }
