@@ -80,8 +80,17 @@ public static class Host
 	{
 		float start = Time.time;
 		int frames = 0;
-		// a scene just loaded gets its Start calls on the next frame
-		do Frame(); while ((Engine.Busy || sinceLoad < 2) && Time.time - start < MaxSettle && ++frames < 100000);
+		bool paused, mine = PlayersTurn();
+		// a scene just loaded gets its Start calls on the next frame; the player's turn beginning
+		// while auto-play has the team stops the frames, so that it can be paused between its turns
+		do { Frame(); paused = !mine && PlayersTurn() && GameFSM.Instance.teams[0].teamInput is AI; mine = PlayersTurn(); }
+		while (!paused && (Engine.Busy || sinceLoad < 2) && Time.time - start < MaxSettle && ++frames < 100000);
+	}
+
+	static bool PlayersTurn()
+	{
+		GameFSM fsm = GameFSM.Instance;
+		return fsm != null && fsm.fsm != null && fsm.fsm.currentState == fsm.stateSelectTroop && fsm.stateChangeTeam.currentTeam == 0;
 	}
 
 	// what flashes by between two views: scene loads, turn banners, damage numbers, destroyed warriors
@@ -341,10 +350,11 @@ public static class Host
 		foreach (Popup p in Object.FindObjectsOfType<Popup>()) PopupView(sb, p);
 		int covered = Covered();
 		var ids = All().Where(g => g.activeInHierarchy && Layer(g) >= covered).SelectMany(g => g.GetComponents<Component>())
-			.Select(k => k is UIButtonClick u ? (u.id == "" ? u.name : u.id) + (u.GetComponent<Button>() != null && !u.GetComponent<Button>().interactable ? "(off)" : "")
+			// the thumbnails share the id "warrior" and go by name
+			.Select(k => k is UIButtonClick u ? (u.id == "" || u.id == "warrior" ? u.name : u.id) + (u.GetComponent<Button>() != null && !u.GetComponent<Button>().interactable ? "(off)" : "")
 				: k is PopupButton p ? p.id : k is Button && k.GetComponent<UIButtonClick>() == null && k.GetComponent<PopupButton>() == null ? k.name
 				: k is PopupSeparator ? k.name : null)
-			.Where(s => s != null && s != "grid" && s != "warrior").Distinct();
+			.Where(s => s != null && s != "grid").Distinct();
 		sb.Append("buttons: ").AppendLine(string.Join(" ", ids));
 		return sb.ToString().TrimEnd();
 	}

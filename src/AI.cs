@@ -4,7 +4,8 @@
  * deal most damage (a taunting enemy that can be hit is always the one taken, as GetAttackableCells
  * rules for a single cell); with nothing to hit it walks toward the nearest enemy. Every action
  * runs through the troop selection state under its turn end lock, and the turn ends once all
- * warriors have acted.
+ * warriors have acted. When the team's input has been set back to Human (auto pressed again), it
+ * hands the team back before the next warrior, and the turn goes on.
  */
 using System;
 using System.Collections;
@@ -24,6 +25,10 @@ public class AI : TeamInput {
 		yield return null;
 
 		foreach( Warrior warrior in game.teams[ team ].warriors.ToArray() ) {
+			if( game.teams[ team ].input == GameFSM.Team.Input.Human ) {
+				HandBack( game );
+				yield break;
+			}
 			List<Warrior> enemies = game.teams[ ( team + 1 ) % 2 ].warriors;
 			if( enemies.Count == 0 ) {
 				break;
@@ -93,7 +98,18 @@ public class AI : TeamInput {
 			}
 		}
 
-		state.turnEndLock.Unlock( false );
+		// the turn is marked to end while the lock is held, so that it ends once, on the release
 		state.ForceTurnEnd();
+		state.turnEndLock.Unlock();
+	}
+
+	// a Human input takes the team back at once, and the lock is released without ending the turn
+	private void HandBack( GameFSM _game ) {
+		GameFSM.Team t = _game.teams[ team ];
+		Destroy( this );
+		t.teamInput = gameObject.AddComponent<Human>();
+		t.teamInput.team = team;
+		t.teamInput.OnTurnStart();
+		_game.stateSelectTroop.turnEndLock.Unlock();
 	}
 }

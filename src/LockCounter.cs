@@ -1,6 +1,6 @@
 /*
- * Counts nested locks. OnUnlocked is raised when the last lock is released, unless that Unlock
- * asks for no notification.
+ * Counts nested locks. OnUnlocked is raised whenever the last lock is released, whatever Unlock is
+ * given: no caller needs the argument to do more.
  */
 using System;
 
@@ -16,7 +16,7 @@ public class LockCounter {
 
 	public void Unlock( bool _notify = true ) {
 		count--;
-		if( count == 0 && _notify ) {
+		if( count == 0 ) {
 			OnUnlocked.SafeInvoke( this );
 		}
 	}

@@ -216,7 +216,7 @@ public class BattleTests : Fixture
 	}
 
 	[Fact]
-	public void AutoPlayPlaysThePlayersTeamAndSpeedCyclesFromCommanderLevelThree()
+	public void AutoPlayPlaysThePlayersTeamAtOnceAndPausesAndSpeedCyclesFromCommanderLevelThree()
 	{
 		File.WriteAllText(Path.Combine(data, "savegame.json"), "{\"commanderLvl\":3}");
 		Host.Boot("Game");
@@ -227,12 +227,21 @@ public class BattleTests : Fixture
 			Assert.Equal(x, Time.timeScale);
 			Assert.Equal("x" + x, speed.text);
 		}
+		// in the player's own turn the AI takes over at once and plays on to the player's next turn
 		Run("click changePlayerAuto");
-		Assert.Equal(GameFSM.Team.Input.AI, G.teams[0].input);
 		Assert.True(G.ui.playerTeam.AIButton.transform.Find("Pause").gameObject.activeSelf);
-		Run("click changeTurn");
 		Assert.IsType<AI>(G.teams[0].teamInput);
-		Assert.True(G.stateChangeTeam.turn > 2);
+		Assert.Equal(0, G.stateChangeTeam.currentTeam);
+		Assert.Same(G.stateSelectTroop, G.fsm.currentState);
 		Assert.NotEqual("0,0 2,0 4,0 1,1", string.Join(" ", G.teams[0].warriors.Select(At)));
+		Assert.NotEqual(90, P(1).JustLife);
+		// pressed again, it gives the turn back: the Doc walks where it is told
+		Run("click changePlayerAuto");
+		Assert.Equal(GameFSM.Team.Input.Human, G.teams[0].input);
+		Assert.IsType<Human>(G.teams[0].teamInput);
+		Assert.Equal("2,2", At(P(1)));
+		Run("click Thumbnail1", "tap 1 2", "tap 1 2");
+		Assert.Equal("1,2", At(P(1)));
+		Assert.Same(G.stateSelectTroop, G.fsm.currentState);
 	}
 }

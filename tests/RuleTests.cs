@@ -83,7 +83,7 @@ public class RuleTests : Fixture
 	}
 
 	[Fact]
-	public void LocksNestAndTellOnlyTheLastUnlockThatAsksTo()
+	public void LocksNestAndTellTheLastUnlockWhateverItIsGiven()
 	{
 		LockCounter l = new LockCounter();
 		int told = 0;
@@ -96,7 +96,7 @@ public class RuleTests : Fixture
 		Assert.True(!l.IsLocked() && told == 1);
 		l.Lock();
 		l.Unlock(false);
-		Assert.True(!l.IsLocked() && told == 1);
+		Assert.True(!l.IsLocked() && told == 2);
 	}
 
 	[Fact]
