@@ -18,7 +18,7 @@ namespace DG.Tweening
 	public delegate void TweenCallback();
 
 	[Flags]
-	public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8, W = 16 }
+	public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8 }
 
 	public abstract class Tween
 	{
