@@ -63,8 +63,10 @@ public class DamagePreview : MonoBehaviour {
 				warrior.lifeBar.Set(warrior.JustLife);
 
 				LifeBarIcons icons = warrior.lifeBar.GetComponent<LifeBarIcons>();
-				icons.SetDamagePlus(0);
-				icons.deathPreview.SetActive(false);
+				if(icons != null) {
+					icons.SetDamagePlus(0);
+					icons.deathPreview.SetActive(false);
+				}
 			}
 
 			if(warrior.shieldBar != null && warrior.shieldBar.gameObject.activeSelf) {

@@ -416,7 +416,7 @@ public class HexGrid : MonoBehaviour
         for (int i = 0; i <= diff; ++i) {
             // Points fall on cell centres only at the two ends; between them the nearest cell is
             // chosen, and a sample off the map gives null.
-            ret[i] = GetCell(Vector3.Lerp(start.transform.position, end.transform.position, 1f / diff * i));
+            ret[i] = GetCell(Vector3.Lerp(start.transform.position, end.transform.position, diff == 0 ? 0f : 1f / diff * i));
         }
         return ret;
     }

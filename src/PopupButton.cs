@@ -50,16 +50,16 @@ public class PopupButton : MonoBehaviour, IPointerDownHandler, IPointerClickHand
 			{
 				popup.OnPopupPanelButtonClick (id);
 				Debug.Log ("OnPointerClick2");
-			}
-		}
 
-		if(id == "close")
-		{
-			SoundManager.Play(Resources.Load("Sounds/sfx_temp_ui_popupclosebutton") as AudioClip);
-		}
-		else
-		{
-			SoundManager.Play(Resources.Load("Sounds/sfx_temp_ui_buttonfoursides2") as AudioClip);
+				if(id == "close")
+				{
+					SoundManager.Play(Resources.Load("Sounds/sfx_temp_ui_popupclosebutton") as AudioClip);
+				}
+				else
+				{
+					SoundManager.Play(Resources.Load("Sounds/sfx_temp_ui_buttonfoursides2") as AudioClip);
+				}
+			}
 		}
 	}
 

@@ -109,11 +109,11 @@ public class PowerUpButton : MonoBehaviour
 				float x = Mathf.Lerp(-24.4f, 24.4f, (float)i / (float)_powerUp.coolDown);
 				go.transform.localPosition = new Vector3(x, y, 0);
 			}
+		}
 
-			if (fillBar != null)
-			{
-				fillBar.fillAmount = _powerUp.CoolDownPercent;
-			}
+		if (fillBar != null)
+		{
+			fillBar.fillAmount = _powerUp.CoolDownPercent;
 		}
 	}
 }

@@ -86,9 +86,9 @@ public class RewardDrawer : MonoBehaviour
             icon.transform.localScale = Vector3.one;
             quantity.transform.DOScale(Vector3.one * 1.5f, .2f).OnComplete(() => { quantity.transform.DOScale(Vector3.one, .1f); });
 
+            SoundManager.Play(GameFSM.Instance.ui.rewardExplossionFx);
             foreach (ParticleSystem particle in GetComponentsInChildren<ParticleSystem>(true))
             {
-                SoundManager.Play(GameFSM.Instance.ui.rewardExplossionFx);
                 particle.gameObject.SetActive(true);
 
                 if(particle.gameObject.name == "ThumbnailParticlesCurrencies") // we cant set start delays to particles

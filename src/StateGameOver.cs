@@ -118,15 +118,18 @@ public class StateGameOver : FSM.State1Param<int>
 
             img.DOFade(1.0f, 0.12f).SetDelay(i * 0.4f).SetEase(Ease.InCubic);
             
-            SoundManager.Play(GameFSM.Instance.ui.medalFx);
-            WarRobotsBlackboard.Instance.DoAfterSeconds(0.4f, () =>
+            if (i == 0)
             {
                 SoundManager.Play(GameFSM.Instance.ui.medalFx);
                 WarRobotsBlackboard.Instance.DoAfterSeconds(0.4f, () =>
                 {
                     SoundManager.Play(GameFSM.Instance.ui.medalFx);
+                    WarRobotsBlackboard.Instance.DoAfterSeconds(0.4f, () =>
+                    {
+                        SoundManager.Play(GameFSM.Instance.ui.medalFx);
+                    });
                 });
-            });
+            }
 
             starsOn[i].transform.DOScale(Vector3.one, 0.25f).SetDelay(i * 0.4f).SetEase(Ease.InCubic)
                 .OnComplete(() =>

@@ -627,18 +627,21 @@ public class StateSelectTroop : FSM.State2Params<int, Warrior>
 			{
 				_onDone.SafeInvoke();
 			}
-			// When there is damage, the attack callback will be executed when the first attack arrives
+			// When there is damage, the attack callback will be executed when the first warrior hit is done, or at once if no cell holds one
 			else
 			{
+				Action onDone = _onDone;
 				foreach(PowerUp.HexAttackInfo.Damage damage in attackInfo.damages)
 				{
 					Warrior hitWarrior = damage.cell.GetComponentInChildren<Warrior>();
 					if(hitWarrior != null)
 					{
-						hitWarrior.Hit(damage.damage, damage == attackInfo.damages[0] ? _onDone : null);
+						hitWarrior.Hit(damage.damage, onDone);
+						onDone = null;
 						hitWarrior.actionLock.Unlock();
 					}
 				}
+				onDone.SafeInvoke();
 			}
 		});
 	}
