@@ -1,4 +1,5 @@
-// Jobs 1-7 through the player's Game scene and its commands.
+// A battle through the player's Game scene and its commands: start, selection, moves, attacks,
+// power-ups, turns and auto-play.
 using System.IO;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 13's level-up popup and job 14's small components.
+// The commander level-up popup and the small components.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;

@@ -1,4 +1,4 @@
-// The rules the jobs rest on: damage, height and line of sight, paths and reach, the turn's end,
+// The game's rules: damage, height and line of sight, paths and reach, the turn's end,
 // hits, the batteries and the savegame.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Jobs 8-10: the settings and surrender popups, the game over screens and the analytics events.
+// The settings and surrender popups, the game over screens and the analytics events.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 11 and 12: the camera and the level editor.
+// The camera and the level editor.
 using System.IO;
 using System.Linq;
 using UnityEngine;
