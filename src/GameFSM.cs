@@ -80,7 +80,7 @@ public class GameFSM : MonoBehaviour {
 				HexCell cell = hexGrid.GetCell( new HexCoordinates( (int) points[ i ].x, (int) points[ i ].y ) );
 				warriors.Add( Instantiate( source[ i ].prefab, cell.transform.position, Quaternion.identity ).GetComponent<Warrior>() );
 				warriors[ i ].level = source[ i ].level;
-				warriors[ i ].lifeBar = GameObjectExtensions2.InstantiateOnParent( ui.lifeBarPrefab, warriors[ i ].gameObject ).GetComponent<LifeBar>();
+				warriors[ i ].lifeBar = GameObjectExtensions.InstantiateOnParent( ui.lifeBarPrefab, warriors[ i ].gameObject ).GetComponent<LifeBar>();
 				warriors[ i ].lifeBar.transform.rotation = Quaternion.identity; // reset rot
 				warriors[ i ].lifeBar.gameObject.ChangeLayerRecursively( LayerMask.NameToLayer("UI") );
 				warriors[ i ].lifeBar.transform.Translate(Vector3.up * 3.72f);
