@@ -10,7 +10,7 @@ public class DragCorrector : MonoBehaviour
 {
 	private void Start()
 	{
-		var m_EventSystem = GetComponent<EventSystem>();
-		m_EventSystem.pixelDragThreshold = 6 * (int)Screen.dpi / 210;
+		var eventSystem = GetComponent<EventSystem>();
+		eventSystem.pixelDragThreshold = 6 * (int)Screen.dpi / 210;
 	}
 }

@@ -23,7 +23,7 @@ public class GasMeter
 	public int GetNumUnits() 
 	{
 		TimeSpan timeFromLastEmptying = DateTime.Now - new DateTime(lastTimeEmpty.Value);
-		long pwrUnits = Min((long) ( timeFromLastEmptying.TotalSeconds / rechargingSpeed ), maxSize); //In total should be rechargingSpee*maxSize to recharge fully
+		long pwrUnits = Min((long) ( timeFromLastEmptying.TotalSeconds / rechargingSpeed ), maxSize); //In total should be rechargingSpeed*maxSize to recharge fully
 		return (int)pwrUnits;
 	}
 

@@ -30,10 +30,10 @@ public class HammerTime : Shoot
 		Vector3 finalEndPos = endPos;
 		for (int i = distance; i <= range; i ++)
 		{
-			Vector3 aux = startPos + ((endPos - startPos) / distance) * i;
-			if (_hexGrid.GetCell(aux) != null)
+			Vector3 point = startPos + ((endPos - startPos) / distance) * i;
+			if (_hexGrid.GetCell(point) != null)
 			{
-				finalEndPos = aux;
+				finalEndPos = point;
 			}
 		}
 		endPos = finalEndPos;

@@ -329,15 +329,15 @@ public class HexGrid : MonoBehaviour
         // Reverses the offset-to-axial shift to get an offset row and column, and the index
         // formula then adds back half the row. The final coordinate check returns null for indices
         // that fall into the wrong row or off the map.
-        HexCoordinates coordinates2 = new HexCoordinates(coordinates.X + offsetX - offsetZ / 2, coordinates.Z + offsetZ);
+        HexCoordinates offsetCoordinates = new HexCoordinates(coordinates.X + offsetX - offsetZ / 2, coordinates.Z + offsetZ);
         // When both the row offset and the row are odd, the half-row shift rounds the other way to
         // match how cells were numbered.
         if (Mathf.Abs(offsetZ % 2) == 1 && Mathf.Abs(coordinates.Z % 2) == 1)
         {
-            coordinates2 = new HexCoordinates(coordinates.X + offsetX - (offsetZ + 1) / 2, coordinates.Z + offsetZ);
+            offsetCoordinates = new HexCoordinates(coordinates.X + offsetX - (offsetZ + 1) / 2, coordinates.Z + offsetZ);
         }
 
-        int index = coordinates2.X + coordinates2.Z * width + coordinates2.Z / 2;
+        int index = offsetCoordinates.X + offsetCoordinates.Z * width + offsetCoordinates.Z / 2;
         if (index >= 0 && index < cells.Length) {
             HexCell cell = cells[index];
             if (cell.coordinates.X == coordinates.X && cell.coordinates.Z == coordinates.Z) {

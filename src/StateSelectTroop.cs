@@ -311,20 +311,20 @@ public class StateSelectTroop : FSM.State2Params<int, Warrior>
 
 		foreach(Warrior warrior in GameFSM.Instance.teams[selectedWarrior.oppositeTeam].warriors)
 		{
-			bool showDangerShow = _show && selectedWarrior.team == team && 
+			bool showDanger = _show && selectedWarrior.team == team && 
 				HexCell.Distance(currentCell, warrior.GetCell()) <= warrior.powerUps[0].range;
 
 			if(_show)
 			{
 				PowerUp.HexAttackInfo attackInfo = warrior.powerUps[0].GetAttackInfo(GameFSM.Instance.hexGrid, selectedWarrior, 
 					currentCell, warrior.GetCell(), false);
-				showDangerShow = showDangerShow && !attackInfo.fail;
+				showDanger = showDanger && !attackInfo.fail;
 			}
 
 			LifeBarIcons lifeBarIcons = warrior.lifeBar.GetComponent<LifeBarIcons>();
 			if(lifeBarIcons != null)
 			{
-				lifeBarIcons.ShowDangerIcon(showDangerShow);
+				lifeBarIcons.ShowDangerIcon(showDanger);
 			}
 		}
 	}
@@ -463,7 +463,7 @@ public class StateSelectTroop : FSM.State2Params<int, Warrior>
 		UpdateDangerIcons(false);
 
 		// Get warrior before clearing selection
-		Warrior prevSelectedWarrior = (selectedWarrior);
+		Warrior prevSelectedWarrior = selectedWarrior;
 
 		// Clear old selection
 		ClearSelection(false);
@@ -545,13 +545,13 @@ public class StateSelectTroop : FSM.State2Params<int, Warrior>
 		for(int i = 1; i < path.Length; i++)
 		{
 			// Grab the transform at the time of calling (it will be fired some cycles later)
-			Transform transformAux = path[i].transform;
+			Transform cellTransform = path[i].transform;
 
 			// Move to next cell (skip the first one, because it's the starting cell)
-			moveSeq.Append(_warrior.transform.DOMove(transformAux.position, _warrior.speed).SetEase(Ease.Linear).OnStart(() =>
+			moveSeq.Append(_warrior.transform.DOMove(cellTransform.position, _warrior.speed).SetEase(Ease.Linear).OnStart(() =>
 			{
                	// Look at next position while the previous is still tweening
-               	_warrior.transform.DOLookAt(transformAux.position, 0.2f, AxisConstraint.Y, Vector3.up);
+               	_warrior.transform.DOLookAt(cellTransform.position, 0.2f, AxisConstraint.Y, Vector3.up);
 			})); 
 		}
 	
@@ -710,17 +710,17 @@ public class StateSelectTroop : FSM.State2Params<int, Warrior>
 				}
 				else
 				{
-					bool somethingToDo = true;
+					bool nothingToDo = true;
 					foreach(Warrior warrior in GameFSM.Instance.teams[team].warriors)
 					{
 						if(!warrior.moveDone || !warrior.attackDone && GameFSM.Instance.GetAttackableCells(warrior, warrior.GetCell(), warrior.powerUps[0], false).Count > 0)
 						{
-							somethingToDo = false;
+							nothingToDo = false;
 							break;
 						}
 					}
 
-					GameFSM.Instance.ui.endTurnParticles.SetActive(somethingToDo);
+					GameFSM.Instance.ui.endTurnParticles.SetActive(nothingToDo);
 				}
 			}
 		}
