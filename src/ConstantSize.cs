@@ -8,6 +8,6 @@ public class ConstantSize : MonoBehaviour {
 
 	void LateUpdate() {
 		float p = Camera.main.transform.InverseTransformPoint(transform.position).z;
-		transform.localScale = (Vector3.one) * p * scaleFactor;
+		transform.localScale = Vector3.one * p * scaleFactor;
 	}
 }

@@ -42,7 +42,6 @@ public class HexMesh : MonoBehaviour
         hexMesh.triangles = triangles.ToArray();
         hexMesh.RecalculateNormals();
 
-        var bounds = hexMesh.bounds;
         if (meshCollider != null) {
             meshCollider.sharedMesh = hexMesh;
         }

@@ -12,19 +12,17 @@ public class MouseRotator : MonoBehaviour
 
     private void Update()
     {
-        int mouseButtonDown = Input.GetMouseButtonDown(0) ? 1 : 0;
-        bool mouseButton = Input.GetMouseButton(0);
         // The press frame only stores the start point; turning begins on the next frame.
-        if (mouseButtonDown != 0)
-            this.mousePreviousPos = this.MouseColl(200f);
-        else if (mouseButton)
+        if (Input.GetMouseButtonDown(0))
+            mousePreviousPos = MouseColl();
+        else if (Input.GetMouseButton(0))
         {
-            Vector3 vector3 = this.MouseColl(200f);
+            Vector3 mousePos = MouseColl();
             // Negated world x change, so a 0.5-unit drag right turns by -0.5 × speed × deltaTime
             // degrees.
-            float num = -(vector3 - this.mousePreviousPos).x;
-            this.mousePreviousPos = this.MouseColl(200f);
-            this.t.Rotate(Vector3.up, num * this.speed * Time.deltaTime, Space.World);
+            float shift = -(mousePos - mousePreviousPos).x;
+            mousePreviousPos = MouseColl();
+            t.Rotate(Vector3.up, shift * speed * Time.deltaTime, Space.World);
         }
     }
 

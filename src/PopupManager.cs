@@ -90,7 +90,7 @@ public class PopupManager : MonoBehaviour
 		}
 
 		Popup prefab = popupPrefab.GetComponent<Popup>();
-		Popup popup = (Popup) GameObject.Instantiate(prefab);
+		Popup popup = GameObject.Instantiate(prefab);
 
 		return popup;
 	}

@@ -26,7 +26,7 @@ public abstract class PowerUp : MonoBehaviour
                     _deffense = Mathf.FloorToInt(_deffense * WarRobotsBlackboard.Instance.tweaks.waterDeffenseModifier);
 
                 deffense = _deffense;
-                damage = Mathf.FloorToInt(_damage * 10f / (_deffense + 10)); ;
+                damage = Mathf.FloorToInt(_damage * 10f / (_deffense + 10));
             }
         }
 

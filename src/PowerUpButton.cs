@@ -106,7 +106,7 @@ public class PowerUpButton : MonoBehaviour
 				go.transform.localScale = dividerPrefab.transform.localScale;
 
 				float y = 30.8f;
-				float x = Mathf.Lerp(-24.4f, 24.4f, (float)i / (float)_powerUp.coolDown);
+				float x = Mathf.Lerp(-24.4f, 24.4f, (float)i / _powerUp.coolDown);
 				go.transform.localPosition = new Vector3(x, y, 0);
 			}
 		}
